@@ -1,0 +1,11 @@
+using System;
+
+[Serializable]
+public enum CtrlMode
+{
+    normal,
+    fly,
+    extraJump,
+    kaleske,
+    die,
+}

@@ -1,0 +1,13 @@
+using System;
+
+[Serializable]
+public enum Window
+{
+    off,
+    character,
+    shop,
+    coin,
+    highScore,
+    score,
+    earn,
+}
