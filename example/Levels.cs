@@ -353,8 +353,9 @@ public static class Levels
 		wheel.transform.position = new Vector3(1300, 0, 10);
 		var carousel = New("Carousel", windows[1].transform);
 		carousel.transform.position = new Vector3(1300, 0, 10);
-		Box(carousel, new Vector3(60, 20, 1));
+		Box(carousel, new Vector3(240, 20, 1));
 		var rotate = carousel.AddComponent<RotateCar>();
+		rotate.speed = 300;
 		rotate.Obj = wheel;
 		rotate.Characters = new GameObject[5];
 		shop.Characters = new Character[5];
@@ -469,7 +470,7 @@ public static class Levels
 		var easyB = Segment("EasyB", prefabs, true, false);
 		Coin(easyB, 0, 1, 8); Coin(easyB, 3, 1, 12);
 		Pickup(easyB, "Cart", 0, 16).AddComponent<JetTrigger>().mode = CtrlMode.kaleske;
-		var daily = Pickup(easyB, "Daily", -3, 24);
+		var daily = Pickup(easyB, "Daily", 0, 24);
 		daily.AddComponent<Renderer>();
 		daily.AddComponent<DailyObjectTrigger>();
 		var turn = Pickup(easyB, "Turn", 0, 26);

@@ -6,12 +6,18 @@ using UnityEngine;
 
 public static class Program
 {
-	public static void Main()
+	// Arguments such as Update.php="2#http://127.0.0.1/new" set the server's reply for a path.
+	public static void Main(string[] args)
 	{
 		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Console.OutputEncoding = System.Text.Encoding.UTF8;
 		using var server = new GameServer(GameServer.FreePort());
 		Levels.ServerUrl = server.Url("");
+		foreach (var arg in args)
+		{
+			var kv = arg.Split('=', 2);
+			if (kv.Length == 2) server.Replies["KG/" + kv[0]] = kv[1];
+		}
 		PlayerPrefs.UseFile("PlayerPrefs.txt");
 		Application.platform = RuntimePlatform.WindowsEditor;
 		Levels.Register();
