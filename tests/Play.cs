@@ -23,19 +23,21 @@ public abstract class Play : IDisposable
 		Levels.Register();
 	}
 
-	public void Dispose() => Assert.Empty(Host.Errors);
+	public void Dispose() => Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
 
-	/// <summary>Starts at the game level, with the menu ready (the help panel shown on a first start).</summary>
-	protected void StartGame()
+	/// <summary>Starts at the game level, with the menu ready (the help panel shown on a first start).
+	/// The setup runs after Awake, before any Start, as an inspector value would be set.</summary>
+	protected void StartGame(Action setup = null)
 	{
 		Host.LoadLevel(1);
+		setup?.Invoke();
 		Wait(3.5f);
 	}
 
 	/// <summary>Starts, closes the help panel and plays; the run is going when it returns.</summary>
-	protected void StartRun()
+	protected void StartRun(Action setup = null)
 	{
-		StartGame();
+		StartGame(setup);
 		Tap("Menu/HelpsHide");
 		Tap("Menu/Play");
 		Wait(1);
