@@ -63,6 +63,17 @@ public static class Levels
 	static AudioClip Clip(string name, float length = 1) => new AudioClip { name = name, length = length };
 	static AudioClip[] Clips(params string[] names) => System.Array.ConvertAll(names, n => Clip(n));
 
+	// A window hidden by scale; its clip scales it up when played.
+	static GameObject Window(string name, Transform parent = null, string clip = "Show")
+	{
+		var w = New(name, parent);
+		w.transform.localScale = Vector3.zero;
+		var state = Anim(w, clip, clip)[clip];
+		state.scales = true;
+		state.scale = Vector3.one;
+		return w;
+	}
+
 	static GameObject Button(string name, Transform parent, GameObject obj, string func, string param = "")
 	{
 		var g = Place(New(name, parent));
@@ -79,6 +90,8 @@ public static class Levels
 		g.transform.position = new Vector3(1100 + column * 10, 0, 10);
 		var l = g.AddComponent<Lister>();
 		l.ScrolEnable = autoScroll;
+		// A background behind the buttons, so that a drag leaving a button still scrolls.
+		Box(g, new Vector3(4, 40, 1), false, new Vector3(0, -10, 1));
 		return New("Lister", g.transform).transform;
 	}
 
@@ -213,14 +226,6 @@ public static class Levels
 		Button("Home", pause.transform, menuObj, "GoHome");
 		Button("Restart", pause.transform, menuObj, "Restart");
 
-		// Windows of the game manager: hidden by scale, shown by their clip.
-		GameObject Window(string name, string clip = "Show")
-		{
-			var w = New(name);
-			w.transform.localScale = Vector3.zero;
-			Anim(w, clip, clip);
-			return w;
-		}
 		var waiting = Window("WaitingWindow");
 		Text("Text", waiting.transform);
 		var update = Window("UpdateWindow");
@@ -335,11 +340,12 @@ public static class Levels
 		shop.Texts = new[] { " :امتیاز", " :سکه", " :زمان", "آخرین به روز رسانی" };
 		shop.WaitingText = "در حال خرید";
 		shop.RegisterText = "در حال ثبت";
-		shop.window = Window.off;
+		shop.window = global::Window.off;
 
 		var btns = New("BTNs");
 		string[] names = { "", "Characters", "Shop", "CoinPacks", "HighScores", "", "Earn" };
 		foreach (int i in new[] { 1, 2, 3, 4, 6 }) Button(names[i], btns.transform, shopObj, "ShowWindow", i.ToString());
+		Button("ShopIntro", btns.transform, shopObj, "AnimatedShowShop");
 		shop.BTNs = btns;
 
 		var windows = new GameObject[7];
@@ -429,17 +435,12 @@ public static class Levels
 		}
 		shop.Windows = windows;
 
-		var noCash = New("NoCashWindow", shopObj.transform);
-		Anim(noCash, "ShowWindowNoCash", "ShowWindowNoCash");
-		shop.NoCashWindow = noCash;
+		shop.NoCashWindow = Window("NoCashWindow", shopObj.transform, "ShowWindowNoCash");
 		shop.WaitingWindow = waiting;
-		var waitingScore = New("WaitingWindowScore", shopObj.transform);
-		Anim(waitingScore, "Show", "Show");
+		var waitingScore = Window("WaitingWindowScore", shopObj.transform);
 		Text("Text", waitingScore.transform);
 		shop.WaitingWindowScore = waitingScore;
-		var register = New("RegisterWindow", shopObj.transform);
-		register.transform.localScale = Vector3.zero;
-		Anim(register, "Show", "Show");
+		var register = Window("RegisterWindow", shopObj.transform);
 		Button("Send", register.transform, shopObj, "RegisterThisBTN");
 		shop.ShowWarningCheck = Button("Check", register.transform, shopObj, "ToggleShowWarning");
 		Button("Cancel", register.transform, shopObj, "HideRegisterWindow");
@@ -474,6 +475,7 @@ public static class Levels
 		daily.AddComponent<Renderer>();
 		daily.AddComponent<DailyObjectTrigger>();
 		var turn = Pickup(easyB, "Turn", 0, 26);
+		turn.transform.localRotation = Quaternion.Euler(0, 90, 0);
 		turn.AddComponent<TriggerTurn>();
 		var hard = Segment("Hard", prefabs, true, false);
 		Coin(hard, -3, 1, 10); Coin(hard, 3, 1, 20);

@@ -55,6 +55,9 @@ namespace UnityEngine
 	{
 		public string name;
 		public float time, speed = 1, length = 1;
+		// A clip that scales its object (a window that opens) sets this scale when played.
+		public bool scales;
+		public Vector3 scale;
 	}
 
 	// Remembers the clip playing; clips don't advance, so one plays until stopped or replaced.
@@ -80,6 +83,8 @@ namespace UnityEngine
 		{
 			if (playing != n) Host.Event("play " + Host.PathOf(gameObject) + " " + n);
 			playing = n;
+			var s = states.Find(x => x.name == n);
+			if (s != null && s.scales) transform.localScale = s.scale;
 			queued = null;
 			return true;
 		}
@@ -112,15 +117,17 @@ namespace UnityEngine
 		internal bool Live => !Dead && gameObject.activeInHierarchy;
 	}
 
-	// An axis-aligned box in world space; scale and rotation of the size are ignored.
+	// An axis-aligned box in world space, scaled by the object's scale; rotation turns only its center.
 	public class BoxCollider : Collider
 	{
 		public Vector3 center, size = Vector3.one;
 		public bool isTrigger;
 		internal override bool Box(out Vector3 min, out Vector3 max)
 		{
-			var c = transform.position + transform.rotation * center;
-			min = c - size / 2; max = c + size / 2;
+			var s = transform.lossyScale;
+			var c = transform.position + transform.rotation * new Vector3(center.x * s.x, center.y * s.y, center.z * s.z);
+			var h = new Vector3(size.x * s.x, size.y * s.y, size.z * s.z) / 2;
+			min = c - h; max = c + h;
 			return true;
 		}
 	}

@@ -163,6 +163,15 @@ namespace UnityEngine
 			get => _parent == null ? lr : _parent.rotation * lr;
 			set => lr = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
 		}
+		public Vector3 lossyScale
+		{
+			get
+			{
+				var s = ls;
+				for (var p = _parent; p != null; p = p._parent) s = new Vector3(s.x * p.ls.x, s.y * p.ls.y, s.z * p.ls.z);
+				return s;
+			}
+		}
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value.x, value.y, value.z); }
 		public Vector3 forward => rotation * Vector3.forward;
 
