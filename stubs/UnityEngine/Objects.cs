@@ -21,6 +21,8 @@ namespace UnityEngine
 			return an || bn ? an && bn : ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) => !(a == b);
+		public override bool Equals(object o) => ReferenceEquals(this, o);
+		public override int GetHashCode() => base.GetHashCode();
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
