@@ -47,25 +47,31 @@ namespace UnityEngine
 		/// <summary>Forgets every object, script state, time, input and preference.</summary>
 		public static void Reset()
 		{
-			foreach (var g in all) g.destroyed = true;
-			all.Clear(); pendingDestroy.Clear(); coroutines.Clear(); invokes.Clear(); loads.Clear();
+			Unload();
+			loads.Clear();
 			Events.Clear(); Log.Clear(); Errors.Clear();
 			pendingLevel = -1; building = false;
-			Time.Reset(); Input.Reset(); PlayerPrefs.Reset(); Physics.Reset(); GUI.Labels.Clear();
+			Time.Reset(); Input.Reset(); PlayerPrefs.Reset(); GUI.Labels.Clear();
 			Application.Reset(); TouchScreenKeyboard.current = null; Gizmos.Drawn = 0;
 		}
 
 		/// <summary>Destroys every object and builds the level at once.</summary>
 		public static void LoadLevel(int index)
 		{
-			foreach (var g in all) g.destroyed = true;
-			all.Clear(); pendingDestroy.Clear(); coroutines.Clear(); invokes.Clear(); Physics.Reset();
+			Unload();
 			Application.loadedLevel = index;
 			building = true;
 			try { levels[index](); }
 			finally { building = false; }
 			var act = all.FindAll(g => g.activeInHierarchy);
 			Activate(act);
+		}
+
+		// Every object goes, and with it its coroutines, invokes and trigger contacts.
+		static void Unload()
+		{
+			foreach (var g in all) g.destroyed = true;
+			all.Clear(); pendingDestroy.Clear(); coroutines.Clear(); invokes.Clear(); Physics.Reset();
 		}
 
 		/// <summary>One frame of 0.02 s of game time (scaled).</summary>
