@@ -137,6 +137,8 @@ public class ShopTests : Play
 		Wait(0.6f);
 		Assert.True(Find(Offers + "1").transform.localScale == Vector3.zero);
 		Assert.Equal(0, Find(Offers + "2").transform.localPosition.y, 3);
+		Tap(Offers + "1");
+		Assert.Equal(600, StaticsVars.MyCoins);
 	}
 
 	static void AssertOffers(string shown, params float[] ys)

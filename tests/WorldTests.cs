@@ -101,6 +101,7 @@ public class WorldTests : Play
 	public void TextInput_TextLongerThanMaxLenIsIgnored()
 	{
 		StartGame();
+		Tap("Menu/Register");
 		Tap("RegisterWindow/PhoneNumber");
 		TouchScreenKeyboard.current.text = "09121234567";
 		Host.Frame();

@@ -128,7 +128,7 @@ namespace UnityEngine
 			var c = transform.position + transform.rotation * new Vector3(center.x * s.x, center.y * s.y, center.z * s.z);
 			var h = new Vector3(size.x * s.x, size.y * s.y, size.z * s.z) / 2;
 			min = c - h; max = c + h;
-			return true;
+			return h.x != 0 && h.y != 0 && h.z != 0; // a box scaled to nothing is never met
 		}
 	}
 
@@ -158,7 +158,7 @@ namespace UnityEngine
 				foreach (var b in Physics.Boxes())
 				{
 					if (b is not BoxCollider bc || bc.isTrigger) continue;
-					b.Box(out var min, out var max);
+					if (!b.Box(out var min, out var max)) continue;
 					if (np.x < min.x || np.x > max.x || np.z < min.z || np.z > max.z) continue;
 					if (max.y <= p.y + center.y && np.y + center.y - height / 2 <= max.y && max.y > best) best = max.y;
 				}
@@ -195,7 +195,7 @@ namespace UnityEngine
 			foreach (var c in Boxes())
 			{
 				if (c is not BoxCollider) continue;
-				c.Box(out var min, out var max);
+				if (!c.Box(out var min, out var max)) continue;
 				if (Inside(origin, min, max)) continue;
 				if (Slab(origin, d, min, max, out float t) && t <= best)
 				{
@@ -246,8 +246,7 @@ namespace UnityEngine
 				foreach (var b in all)
 				{
 					if (b is not BoxCollider bc || !bc.isTrigger) continue;
-					bc.Box(out var bmin, out var bmax);
-					if (Overlap(amin, amax, bmin, bmax)) now.Add((cc, bc));
+					if (bc.Box(out var bmin, out var bmax) && Overlap(amin, amax, bmin, bmax)) now.Add((cc, bc));
 				}
 			}
 			foreach (var p in now)
