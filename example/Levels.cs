@@ -479,6 +479,7 @@ public static class Levels
 		turn.AddComponent<TriggerTurn>();
 		var hard = Segment("Hard", prefabs, true, false);
 		Coin(hard, -3, 1, 10); Coin(hard, 3, 1, 20);
+		Pickup(hard, "ExtraJump", 0, 15).AddComponent<JetTrigger>().mode = CtrlMode.extraJump;
 		var end = Segment("End", prefabs, false, false);
 		Coin(end, 0, 1, 10);
 		var flyA = Segment("FlyA", prefabs, true, false);

@@ -284,6 +284,7 @@ public class Motor : MonoBehaviour{
 		
 		// Navigation With Dots
 		MyNav = Waypoint.p.Navigate(MyNav.position,speed);
+		if(MyNav == null)return;
 		
 		float look;
 		
@@ -362,6 +363,7 @@ public class Motor : MonoBehaviour{
 		moveDirection.y = (FlyH - MyTrans.position.y) * 1;
 		// Navigation With Dots
 		MyNav = Waypoint.p.Navigate(MyNav.position,speed);
+		if(MyNav == null)return;
 		
 		float look;
 		
@@ -400,7 +402,7 @@ public class Motor : MonoBehaviour{
 	}
 	
 	public void MoveMeExtraJump(){
-		
+		MoveMeNormal();
 	}
 	
 	public void MoveMeKaleske(){
@@ -411,6 +413,7 @@ public class Motor : MonoBehaviour{
 		
 		// Navigation With Dots
 		MyNav = Waypoint.p.Navigate(MyNav.position,speed);
+		if(MyNav == null)return;
 		
 		float look;
 		

@@ -418,6 +418,7 @@ public class ShopManager : MonoBehaviour
 
     private void Skip()
     {
+        MissionManager.p.Skip();
     }
 
     private bool Upgrade00()

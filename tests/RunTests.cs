@@ -13,8 +13,6 @@ public class RunTests : Play
 	static void RunToTheEnd()
 	{
 		Assert.True(Until(() => GameManager.p.GMode == GameMode.finished, 20));
-		// The motor reads the missing waypoint once at the end of the road, as the scripts do.
-		Host.Errors.RemoveAll(e => e is System.NullReferenceException && e.StackTrace.Contains("Motor.MoveMeNormal"));
 	}
 
 	[Fact]
@@ -114,11 +112,23 @@ public class RunTests : Play
 	}
 
 	[Fact]
-	public void PowerUps_MagnetAndCartEndWhenTheirTimeRunsOut()
+	public void PowerUps_ExtraJumpMagnetAndCartEndWhenTheirTimeRunsOut()
 	{
-		StartRun(() => RoadManager.p.EasyPatterns = new[] { RoadManager.p.EasyPatterns[1] });
+		PlayerPrefs.SetInt("Item01Level", 1);
+		GameObject cart = null;
+		StartRun(() => { cart = RoadManager.p.EasyPatterns[1]; RoadManager.p.EasyPatterns = new[] { RoadManager.p.Patterns[0] }; });
+		Assert.True(Until(() => GameManager.p.ctrlMode == CtrlMode.extraJump, 12));
+		RoadManager.p.EasyPatterns = new[] { cart };
+		Wait(0.1f);
+		Assert.True(Find("GameGUI/ExtraBar").active);
+		float z = Player.position.z;
+		Wait(1);
+		Assert.True(Player.position.z > z + 4 && GameManager.p.ctrlMode == CtrlMode.extraJump);
+		Assert.True(Until(() => GameManager.p.ctrlMode == CtrlMode.normal, 2.5f));
+		Wait(0.1f);
+		Assert.False(Find("GameGUI/ExtraBar").active);
 		Assert.True(Until(() => GameManager.p.ctrlMode == CtrlMode.kaleske, 12));
-		RoadManager.p.EasyPatterns = new[] { RoadManager.p.Patterns[0] };
+		RoadManager.p.EasyPatterns = new[] { RoadManager.p.FlyPatterns[0] };
 		Assert.True(Played("sound kalseke"));
 		Wait(0.1f);
 		Assert.True(Find("GameGUI/KaleskeBarBack").active);

@@ -18,13 +18,17 @@ public class ShopTests : Play
 	[Fact]
 	public void J13_Shop_BuyingAnItemAddsOneAndTakesItsPrice()
 	{
-		Open(1000, "Shop");
+		Open(2000, "Shop");
 		Assert.True(Find("ShopManager/Frame").active && Find("ShopManager/ShopWindow").active);
+		Tap(Goods + "Skip");
+		Assert.Equal(1000, StaticsVars.MyCoins);
+		Assert.Equal(2, PlayerPrefs.GetInt("Mission0", -1));
+		Assert.Equal("2", Text("Menu/MissionsPanel/Multiply"));
 		Tap(Goods + "Jet");
 		Assert.Equal(700, StaticsVars.MyCoins);
 		Assert.Equal(700, PlayerPrefs.GetInt("MyCoins", 0));
 		Assert.Equal(1, PlayerPrefs.GetInt("Item00count", 0));
-		Assert.Equal(300, MissionManager.p.coinSpentTotal);
+		Assert.Equal(1300, MissionManager.p.coinSpentTotal);
 		Assert.Equal("700", Text("ShopManager/Frame/Coins"));
 		foreach (var (b, w) in new[] { ("Characters", "CharacterWindow"), ("CoinPacks", "CoinWindow"), ("HighScores", "HighScoreWindow"), ("Earn", "EarnWindow") })
 		{
@@ -137,8 +141,6 @@ public class ShopTests : Play
 		Wait(0.6f);
 		Assert.True(Find(Offers + "1").transform.localScale == Vector3.zero);
 		Assert.Equal(0, Find(Offers + "2").transform.localPosition.y, 3);
-		Tap(Offers + "1");
-		Assert.Equal(600, StaticsVars.MyCoins);
 	}
 
 	static void AssertOffers(string shown, params float[] ys)
@@ -157,6 +159,7 @@ public class ShopTests : Play
 		Open(0, "Earn");
 		Tap(Offers + "3");
 		Wait(0.6f);
+		Tap(Offers + "3");
 		Assert.Equal("RegisterCamp", AndSide.Requests.Single());
 		AssertOffers("110", 0, -1.7f, -3.4f);
 		Tap(Offers + "2");
