@@ -79,6 +79,9 @@ public static class Levels
 		var g = Place(New(name, parent));
 		var t = g.AddComponent<TouchSendMessage>();
 		t.Obj = obj; t.Func = func; t.Param = param;
+		t.Back = New("Back", g.transform);
+		t.Back.AddComponent<Renderer>();
+		t.GrowScale = 1.2f;
 		Box(g, new Vector3(3, 1.5f, 1));
 		return g;
 	}
@@ -90,8 +93,9 @@ public static class Levels
 		g.transform.position = new Vector3(1100 + column * 10, 0, 10);
 		var l = g.AddComponent<Lister>();
 		l.ScrolEnable = autoScroll;
-		// A background behind the buttons, so that a drag leaving a button still scrolls.
-		Box(g, new Vector3(4, 40, 1), false, new Vector3(0, -10, 1));
+		// A background behind the buttons and where they can scroll to, so that a drag leaving a
+		// button still scrolls.
+		Box(g, new Vector3(4, 60, 1), false, new Vector3(0, -10, 1));
 		return New("Lister", g.transform).transform;
 	}
 
@@ -239,13 +243,13 @@ public static class Levels
 		Button("Cancel", exit.transform, gmObj, "HideExitWindow");
 		var register = Window("RegisterWindow");
 		Button("Send", register.transform, gmObj, "RegisterBTN");
-		var gmCheck = Button("Check", register.transform, gmObj, "ToggleShowWarning");
+		var gmCheck = New("Tick", Button("Check", register.transform, gmObj, "ToggleShowWarning").transform);
 		Button("Cancel", register.transform, gmObj, "HideRegisterWindow");
 		var userName = TextField("UserName", register.transform, 12);
 		var phone = TextField("PhoneNumber", register.transform, 11);
 		var scoreWarning = Window("GetScoreWarning");
 		Button("Ok", scoreWarning.transform, menuObj, "GetScoresBTN");
-		var fmmCheck = Button("Check", scoreWarning.transform, menuObj, "ToggleShowWarning");
+		var fmmCheck = New("Tick", Button("Check", scoreWarning.transform, menuObj, "ToggleShowWarning").transform);
 		Button("Cancel", scoreWarning.transform, menuObj, "HideGetScoreWarning");
 
 		var keyboard = New("KeyBoard").AddComponent<KeyBoard>();
@@ -345,7 +349,6 @@ public static class Levels
 		var btns = New("BTNs");
 		string[] names = { "", "Characters", "Shop", "CoinPacks", "HighScores", "", "Earn" };
 		foreach (int i in new[] { 1, 2, 3, 4, 6 }) Button(names[i], btns.transform, shopObj, "ShowWindow", i.ToString());
-		Button("ShopIntro", btns.transform, shopObj, "AnimatedShowShop");
 		shop.BTNs = btns;
 
 		var windows = new GameObject[7];
@@ -442,7 +445,7 @@ public static class Levels
 		shop.WaitingWindowScore = waitingScore;
 		var register = Window("RegisterWindow", shopObj.transform);
 		Button("Send", register.transform, shopObj, "RegisterThisBTN");
-		shop.ShowWarningCheck = Button("Check", register.transform, shopObj, "ToggleShowWarning");
+		shop.ShowWarningCheck = New("Tick", Button("Check", register.transform, shopObj, "ToggleShowWarning").transform);
 		Button("Cancel", register.transform, shopObj, "HideRegisterWindow");
 		shop.UserNameText = TextField("UserName", register.transform, 12);
 		shop.PhoneNumberText = TextField("PhoneNumber", register.transform, 11);

@@ -181,6 +181,10 @@ public class ShopTests : Play
 		Tap("Menu/Register");
 		Assert.True(Played("play RegisterWindow Show"));
 		Assert.Empty(AndSide.Requests);
+		Tap("RegisterWindow/Check");
+		Assert.False(Find("RegisterWindow/Check/Tick").active);
+		Tap("RegisterWindow/Check");
+		Assert.True(Find("RegisterWindow/Check/Tick").active);
 		Tap("RegisterWindow/Send");
 		Assert.True(Played("play WaitingWindow Show") && Printed("10:100:1:1422"));
 		Assert.Equal("Register 10:100:1:1422", AndSide.Requests.Single());

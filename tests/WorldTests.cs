@@ -140,9 +140,11 @@ public class WorldTests : Play
 		}
 		var list = Find(Goods.TrimEnd('/')).transform;
 		Assert.True(list.localPosition.y > 1 && list.localPosition.y <= 10);
+		Wait(2);
+		Drag(Goods + "Magnet", 0, 16);
 		Assert.Equal(1000, StaticsVars.MyCoins);
 		Assert.Empty(AndSide.Requests);
-		Assert.False(PlayerPrefs.HasKey("Earn1") || PlayerPrefs.HasKey("Item00count"));
+		Assert.False(PlayerPrefs.HasKey("Earn1") || PlayerPrefs.HasKey("Item00count") || PlayerPrefs.HasKey("Item01count"));
 	}
 
 	[Fact]
@@ -153,9 +155,12 @@ public class WorldTests : Play
 		Input.SetPointer(p, true);
 		Wait(0.1f);
 		Assert.False(Played("play Menu ShowSettings"));
+		var button = Find("Menu/SettingsShow").transform;
+		Assert.True(button.Find("Back").renderer.enabled && button.localScale == Vector3.one * 1.2f);
 		Input.SetPointer(p, false);
 		Host.Frame();
 		Assert.True(Played("play Menu ShowSettings"));
+		Assert.True(!button.Find("Back").renderer.enabled && button.localScale == Vector3.one);
 		Assert.False(StaticsVars.CanExit);
 	}
 
