@@ -133,8 +133,7 @@ namespace UnityEngine
 			foreach (var b in Live())
 			{
 				if (!b.started || !b.gameObject.activeInHierarchy || b.Dead) continue;
-				var m = Method(b.GetType(), name, false, null);
-				if (m != null) Call(b, m, null);
+				Call(b, name);
 			}
 		}
 
@@ -144,8 +143,7 @@ namespace UnityEngine
 			{
 				if (b.started || !b.awoken) continue;
 				b.started = true;
-				var m = Method(b.GetType(), "Start", false, null);
-				if (m != null) Call(b, m, null);
+				Call(b, "Start");
 			}
 		}
 
@@ -165,14 +163,12 @@ namespace UnityEngine
 			{
 				if (b.awoken || b.Dead) continue;
 				b.awoken = true;
-				var m = Method(b.GetType(), "Awake", false, null);
-				if (m != null) Call(b, m, null);
+				Call(b, "Awake");
 			}
 			foreach (var b in list)
 			{
 				if (b.Dead || !b.enabled || !b.gameObject.activeInHierarchy) continue;
-				var m = Method(b.GetType(), "OnEnable", false, null);
-				if (m != null) Call(b, m, null);
+				Call(b, "OnEnable");
 			}
 		}
 
@@ -193,6 +189,13 @@ namespace UnityEngine
 					if (ps.Length == 1 && one == null && hasArg && (arg == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(arg))) one = m;
 				}
 			return methods[key] = one ?? none;
+		}
+
+		// Calls the script's method of that name taking no argument, if it has one.
+		static void Call(MonoBehaviour b, string name)
+		{
+			var m = Method(b.GetType(), name, false, null);
+			if (m != null) Call(b, m, null);
 		}
 
 		internal static void Call(MonoBehaviour b, MethodInfo m, object[] args)
@@ -280,8 +283,7 @@ namespace UnityEngine
 				if (inv.owner.Dead) { invokes.Remove(inv); continue; }
 				if (Time.time < inv.next - 1e-5f) continue;
 				inv.next += inv.rate;
-				var m = Method(inv.owner.GetType(), inv.method, false, null);
-				if (m != null) Call(inv.owner, m, null);
+				Call(inv.owner, inv.method);
 			}
 		}
 
