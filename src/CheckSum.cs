@@ -62,7 +62,7 @@ public class CheckSum
 		// The loop stops before the leading digit, so that digit is folded in here.
 		if (checknum != 0)
 		{
-			result *= checknum;
+			result = result == 0 ? checknum : result * checknum;
 		}
 		result %= 10;
 		if (result != 0)

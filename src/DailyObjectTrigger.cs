@@ -32,10 +32,10 @@ public class DailyObjectTrigger : MonoBehaviour
 	public virtual IEnumerator OnTriggerEnter (Collider other)
 	{
 		if(other.tag == "Player"){
-			sun.transform.Find("Sun").animation.Play("ItemSunDestroy");
-			
 			if(!mdl)
 				yield break;
+			
+			sun.transform.Find("Sun").animation.Play("ItemSunDestroy");
 			
 			// Only models whose name starts with "7" call Pick, and they are removed at once.
 			// Others give nothing and linger one second.

@@ -119,14 +119,15 @@ public class IntenetCheck : MonoBehaviour
         b = download.text;
 
         string[] s;
-        // The reply is "version#text"; a newer version with no second field makes s[1] throw, and
-        // a non-number first field makes int.Parse throw.
+        // The reply is "version#text"; a reply without a number first or without a second field
+        // shows nothing.
         s = b.Split(char.Parse("#"));
         s[0x0] = s[0x0].Trim();
 
         print(s[0x0]);
 
-        if (int.Parse(s[0x0]) > MyVersion)
+        int version;
+        if (int.TryParse(s[0x0], out version) && version > MyVersion && s.Length > 0x1)
         {
             print(s[0x1]);
             GameManager.p.ShowUpdateWindow(string.Empty, s[0x1]);

@@ -85,11 +85,11 @@ public class ItemBTN : MonoBehaviour
 		{
 			var q = myItem.name;
 			
-			if(Equals(q, ShopManager.p.MyItems[0]))
+			if(Equals(q, ShopManager.p.MyItems[0].name))
 				return 0;
-				else if (Equals(q, ShopManager.p.MyItems[1]))
+				else if (Equals(q, ShopManager.p.MyItems[1].name))
 				return 1;
-				else if(Equals(q, ShopManager.p.MyItems[2]))
+				else if(Equals(q, ShopManager.p.MyItems[2].name))
 				return 2;
 			
 			return 0;

@@ -50,6 +50,7 @@ public class Lister : MonoBehaviour
 			Vector3 pos = List.transform.position;
 			pos.y -= Velocity;
 			List.transform.position = pos;
+			Velocity = 0;
 		}
 		
 		else

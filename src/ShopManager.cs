@@ -140,7 +140,7 @@ public class ShopManager : MonoBehaviour
                 AwardsTextMesh.text += (PersianCharacterPatcher.Patch(s[i])) + "\n";
 
             // Texts needs at least four entries here, while Start only patches the first three.
-            LastUpdateTextMesh.text = PersianCharacterPatcher.Patch(Texts[3]) + "\n" + DateTime.Now.ToString("hh:mm");
+            LastUpdateTextMesh.text = PersianCharacterPatcher.Patch(Texts[3]) + "\n" + DateTime.Now.ToString("HH:mm");
             PlayerPrefs.SetString("LastUpdate", LastUpdateTextMesh.text);
         }
         else

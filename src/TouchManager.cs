@@ -81,6 +81,11 @@ public class TouchManager : MonoBehaviour {
     {
         if(Clicked)
         {
+            // A press in the tUp frame starts afresh, whether or not it hits anything.
+            if(tState == TouchState.tUp)
+            {
+                tState = TouchState.tNone;
+            }
             ray = Cam.ScreenPointToRay(Pos);
             if(UnityEngine.Physics.Raycast((Ray)ray, out hit, 100))
             {

@@ -86,6 +86,18 @@ public class WorldTests : Play
 	}
 
 	[Fact]
+	public void Daily_TodaysItemWithoutAModelIsPassedWithoutASun()
+	{
+		StartRun(() =>
+		{
+			RoadManager.p.EasyPatterns = new[] { RoadManager.p.EasyPatterns[1] };
+			Daily.p.Items[Daily.p.Today()].MDL = null;
+		});
+		Assert.True(Until(() => Find("EasyB(Clone)/Turn").GetComponent<TriggerTurn>().inTrigger, 15));
+		Assert.False(Played("play Sun(Clone)/Sun ItemSunDestroy"));
+	}
+
+	[Fact]
 	public void J22_TextInput_TapOpensTheKeyboardAndTypingFillsTheField()
 	{
 		StartGame();
@@ -148,6 +160,24 @@ public class WorldTests : Play
 	}
 
 	[Fact]
+	public void Lists_ListFollowsTheFingerWhenPhysicsStepsTwiceInAFrame()
+	{
+		StartGame();
+		Tap("BTNs/Shop");
+		var lister = Find("ShopManager/ShopWindow/ShopList").GetComponent<Lister>();
+		var list = Find(Goods.TrimEnd('/')).transform;
+		float y = list.localPosition.y;
+		var p = ScreenOf(Goods + "Jet");
+		Input.SetPointer(p, true);
+		Host.Frame();
+		Input.SetPointer(p + new Vector3(0, 4, 0), true);
+		Host.Frame();
+		lister.FixedUpdate();
+		Host.Frame();
+		Assert.Equal(y + 4, list.localPosition.y, 3);
+	}
+
+	[Fact]
 	public void J24_Touch_ButtonSendsItsMessageOnRelease()
 	{
 		StartGame();
@@ -162,6 +192,14 @@ public class WorldTests : Play
 		Assert.True(Played("play Menu ShowSettings"));
 		Assert.True(!button.Find("Back").renderer.enabled && button.localScale == Vector3.one);
 		Assert.False(StaticsVars.CanExit);
+		var music = ScreenOf("Menu/SettingsPanel/Music");
+		Input.SetPointer(music, true);
+		Host.Frame();
+		Input.SetPointer(music, false);
+		Host.Frame();
+		Input.SetPointer(music, true);
+		Host.Frame();
+		Assert.False(Find("Menu/SettingsPanel/MusicTick").active);
 	}
 
 	[Fact]
