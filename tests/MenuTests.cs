@@ -4,7 +4,7 @@ using Xunit;
 public class MenuTests : Play
 {
 	[Fact]
-	public void J1_Start_LoadingLevelLoadsTheMenuWithGreetingHighScoreAndFirstHelp()
+	public void Start_LoadingLevelLoadsTheMenuWithGreetingHighScoreAndFirstHelp()
 	{
 		PlayerPrefs.SetInt("HighScore", 1000);
 		PlayerPrefs.SetInt("HighCoin", 50);
@@ -26,7 +26,7 @@ public class MenuTests : Play
 	}
 
 	[Fact]
-	public void J2_Settings_TogglesAreRememberedAtTheNextStart()
+	public void Settings_TogglesAreRememberedAtTheNextStart()
 	{
 		StartGame();
 		Assert.True(GameManager.p.audio.isPlaying);
@@ -49,7 +49,7 @@ public class MenuTests : Play
 	}
 
 	[Fact]
-	public void J3_MenuPanels_ShowAndHidePlayTheirClipsAndGuardExit()
+	public void MenuPanels_ShowAndHidePlayTheirClipsAndGuardExit()
 	{
 		StartGame();
 		foreach (var panel in new[] { "Settings", "Misiions", "Info", "Awards", "Helps" })
@@ -68,7 +68,7 @@ public class MenuTests : Play
 	}
 
 	[Fact]
-	public void J4_Reset_YesWipesPreferencesAndReloads_NoDoesNothing()
+	public void Reset_YesWipesPreferencesAndReloads_NoDoesNothing()
 	{
 		PlayerPrefs.SetInt("MyCoins", 500);
 		StartGame();

@@ -16,7 +16,7 @@ public class RunTests : Play
 	}
 
 	[Fact]
-	public void J5_Run_PlayerRunsAlongNewSegmentsWithScoreCameraPursuerAndShadow()
+	public void Run_PlayerRunsAlongNewSegmentsWithScoreCameraPursuerAndShadow()
 	{
 		StartRun();
 		Wait(0.5f);
@@ -37,7 +37,7 @@ public class RunTests : Play
 	}
 
 	[Fact]
-	public void J6_Controls_LanesClampJumpKeepsAirPressCrouchLastsAndMissionsCount()
+	public void Controls_LanesClampJumpKeepsAirPressCrouchLastsAndMissionsCount()
 	{
 		StartRun();
 		Key("left");
@@ -58,7 +58,7 @@ public class RunTests : Play
 	}
 
 	[Fact]
-	public void J6_Controls_SwipesOnAPhone()
+	public void Controls_SwipesOnAPhone()
 	{
 		Application.platform = RuntimePlatform.Android;
 		StartRun();
@@ -83,7 +83,7 @@ public class RunTests : Play
 	}
 
 	[Fact]
-	public void J7_Coins_TouchingACoinAddsIt()
+	public void Coins_TouchingACoinAddsIt()
 	{
 		StartRun();
 		Assert.True(Until(() => GameManager.p.Coins == 2, 3));
@@ -93,7 +93,7 @@ public class RunTests : Play
 	}
 
 	[Fact]
-	public void J8_PowerUps_MagnetPullsCoinsAndJetFlies()
+	public void PowerUps_MagnetPullsCoinsAndJetFlies()
 	{
 		StartRun(() => RoadManager.p.EasyPatterns = new[] { RoadManager.p.EasyPatterns[0] });
 		Assert.True(Until(() => GameManager.p.HasMagnet, 4));
@@ -140,7 +140,7 @@ public class RunTests : Play
 	}
 
 	[Fact]
-	public void J9_UseItems_SpendAJetToFlyAndAMagnet()
+	public void UseItems_SpendAJetToFlyAndAMagnet()
 	{
 		PlayerPrefs.SetInt("Item00count", 1);
 		PlayerPrefs.SetInt("Item01count", 1);
@@ -162,7 +162,7 @@ public class RunTests : Play
 	}
 
 	[Fact]
-	public void J10_Pause_EscapePausesAndResumes_RestartAndHomeReload()
+	public void Pause_EscapePausesAndResumes_RestartAndHomeReload()
 	{
 		StartRun();
 		Wait(1);
@@ -191,7 +191,7 @@ public class RunTests : Play
 	}
 
 	[Fact]
-	public void J11_RunEnd_StopsThePlayerAndOpensTheScoreWindowWithCoinsCounted()
+	public void RunEnd_StopsThePlayerAndOpensTheScoreWindowWithCoinsCounted()
 	{
 		StartRun(ShortRoad);
 		RunToTheEnd();
@@ -229,7 +229,7 @@ public class RunTests : Play
 	}
 
 	[Fact]
-	public void J12_Missions_AllThreeMetGoesToTheNextChallengeThatMultipliesMeters()
+	public void Missions_AllThreeMetGoesToTheNextChallengeThatMultipliesMeters()
 	{
 		PlayerPrefs.SetInt("Mission50", 499);
 		PlayerPrefs.SetInt("Mission60", 2);

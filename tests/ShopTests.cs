@@ -16,7 +16,7 @@ public class ShopTests : Play
 	}
 
 	[Fact]
-	public void J13_Shop_BuyingAnItemAddsOneAndTakesItsPrice()
+	public void Shop_BuyingAnItemAddsOneAndTakesItsPrice()
 	{
 		Open(2000, "Shop");
 		Assert.True(Find("ShopManager/Frame").active && Find("ShopManager/ShopWindow").active);
@@ -77,7 +77,7 @@ public class ShopTests : Play
 	}
 
 	[Fact]
-	public void J14_Characters_CarouselShowsTheNextOneAndSelectBuysIt()
+	public void Characters_CarouselShowsTheNextOneAndSelectBuysIt()
 	{
 		Open(1500, "Characters");
 		Assert.Equal("Selected", Text(Chars + "State"));
@@ -113,7 +113,7 @@ public class ShopTests : Play
 	}
 
 	[Fact]
-	public void J15_CoinPacks_TapReportsThePurchase_PollCreditsOnlyReportedCash()
+	public void CoinPacks_TapReportsThePurchase_PollCreditsOnlyReportedCash()
 	{
 		Application.platform = RuntimePlatform.Android;
 		Open(0, "CoinPacks");
@@ -131,7 +131,7 @@ public class ShopTests : Play
 	}
 
 	[Fact]
-	public void J16_Earn_OfferOpensItsPageEarnsAndIsHidden()
+	public void Earn_OfferOpensItsPageEarnsAndIsHidden()
 	{
 		Open(0, "Earn");
 		Tap(Offers + "1");
@@ -173,7 +173,7 @@ public class ShopTests : Play
 	}
 
 	[Fact]
-	public void J17_RegisterScore_WarnsTheFirstTimeThenSendsThePayload()
+	public void RegisterScore_WarnsTheFirstTimeThenSendsThePayload()
 	{
 		PlayerPrefs.SetInt("HighScore", 100);
 		PlayerPrefs.SetInt("HighCoin", 10);
@@ -214,7 +214,7 @@ public class ShopTests : Play
 	}
 
 	[Fact]
-	public void J18_ScoreTable_AskedForAfterTheWarning_PollShowsAndStoresIt()
+	public void ScoreTable_AskedForAfterTheWarning_PollShowsAndStoresIt()
 	{
 		Application.platform = RuntimePlatform.Android;
 		StartGame();

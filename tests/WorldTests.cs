@@ -10,7 +10,7 @@ public class WorldTests : Play
 	static Vector3 ScreenOf(string path) => Find(path).transform.position - Find("GUICamera").transform.position;
 
 	[Fact]
-	public void J19_OnlineChecks_RegisterOnce_NewerUpdateOpensItsAddress()
+	public void OnlineChecks_RegisterOnce_NewerUpdateOpensItsAddress()
 	{
 		Server.Replies["KG/Update.php"] = "2#http://127.0.0.1/new";
 		int registered = Received("KG/Register.php").Count;
@@ -47,7 +47,7 @@ public class WorldTests : Play
 	}
 
 	[Fact]
-	public void J20_Exit_EscapeOpensTheWindow_CancelHidesIt_ExitQuitsAfterTheClip()
+	public void Exit_EscapeOpensTheWindow_CancelHidesIt_ExitQuitsAfterTheClip()
 	{
 		StartGame();
 		Tap("Menu/HelpsHide");
@@ -69,7 +69,7 @@ public class WorldTests : Play
 	}
 
 	[Fact]
-	public void J21_Daily_TouchingTodaysItemPlaysTheSunAndCountsIt()
+	public void Daily_TouchingTodaysItemPlaysTheSunAndCountsIt()
 	{
 		Host.LoadLevel(1);
 		RoadManager.p.EasyPatterns = new[] { RoadManager.p.EasyPatterns[1] };
@@ -98,7 +98,7 @@ public class WorldTests : Play
 	}
 
 	[Fact]
-	public void J22_TextInput_TapOpensTheKeyboardAndTypingFillsTheField()
+	public void TextInput_TapOpensTheKeyboardAndTypingFillsTheField()
 	{
 		StartGame();
 		Tap("Menu/Register");
@@ -123,7 +123,7 @@ public class WorldTests : Play
 	}
 
 	[Fact]
-	public void J23_Lists_InfoListScrollsWhenIdle_WaitsAgainAfterShow_StopsAtTheClamp()
+	public void Lists_InfoListScrollsWhenIdle_WaitsAgainAfterShow_StopsAtTheClamp()
 	{
 		StartGame();
 		var info = Find("Menu/InfoMenu/Lister/Lister").transform;
@@ -178,7 +178,7 @@ public class WorldTests : Play
 	}
 
 	[Fact]
-	public void J24_Touch_ButtonSendsItsMessageOnRelease()
+	public void Touch_ButtonSendsItsMessageOnRelease()
 	{
 		StartGame();
 		var p = ScreenOf("Menu/SettingsShow");
@@ -203,7 +203,7 @@ public class WorldTests : Play
 	}
 
 	[Fact]
-	public void J25_SceneryAndTools_DoTheirWork()
+	public void SceneryAndTools_DoTheirWork()
 	{
 		StartGame();
 		var day = Find("DayLight").GetComponent<DayLight>();
@@ -234,7 +234,7 @@ public class WorldTests : Play
 	}
 
 	[Fact]
-	public void J25_TriggerTurn_PointerMovedInsideTurnsThePlayer()
+	public void TriggerTurn_PointerMovedInsideTurnsThePlayer()
 	{
 		StartRun(() => RoadManager.p.EasyPatterns = new[] { RoadManager.p.EasyPatterns[1] });
 		var player = Find("Player").transform;
