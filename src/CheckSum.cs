@@ -21,12 +21,12 @@ public class CheckSum
 		product += addChecksum(alterdScore);
 		string name = StaticsVars.LoadUserName();
 		string number = StaticsVars.LoadPhoneNumber();
-		return ((((coin.ToString() + ":") + distance.ToString()) + ":") + version) + ":" + product.ToString();
+		return coin + ":" + distance + ":" + version + ":" + product;
 	}
 
 	private static int computePureScore (int coin, int distance)
 	{
-		return ((coin * 4) + distance);
+		return coin * 4 + distance;
 	}
 
 	private static int computeAlterdScore (int coin, int distance)

@@ -26,7 +26,7 @@ public class ColorChanger : MonoBehaviour
             return;
 
         for (int i = 0; i < Models.Length; i++)
-            if ((bool)Models[i].renderer)
+            if (Models[i].renderer)
                 Models[i].renderer.sharedMaterial = Textures[UnityEngine.Random.Range(0, Textures.Length)];
 
         Done = true;

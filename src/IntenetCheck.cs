@@ -12,7 +12,7 @@ public class IntenetCheck : MonoBehaviour
     public string WorkCheckUrl = "localhost/KG/CanWork.php";
     public string UpdateUrl = "localhost/KG/Update.php";
     public string BuyUrl = "localhost/KG/Buy.php";
-    public int MyVersion = 0x1;
+    public int MyVersion = 1;
 
     public void Awake()
     {
@@ -23,7 +23,7 @@ public class IntenetCheck : MonoBehaviour
     public void Start()
     {
         // Registers once per install; the flag is set only after a reply without error.
-        if (PlayerPrefs.GetInt("Intered", 0x0) == 0x0)
+        if (PlayerPrefs.GetInt("Intered", 0) == 0)
             StartCoroutine(Register());
 
         // A stored shutdown flag quits on every later start, before the online check runs.
@@ -46,7 +46,7 @@ public class IntenetCheck : MonoBehaviour
     public IEnumerator Register()
     {
         WWWForm form = new WWWForm();
-        form.AddField("Number", 0x1);
+        form.AddField("Number", 1);
 
         print("startNotification");
         WWW download = new WWW(RegisterUrl, form);
@@ -62,7 +62,7 @@ public class IntenetCheck : MonoBehaviour
 
         Debug.Log(download.text);
 
-        PlayerPrefs.SetInt("Intered", 0x1);
+        PlayerPrefs.SetInt("Intered", 1);
     }
 
     public IEnumerator WorkCheck()
@@ -98,10 +98,8 @@ public class IntenetCheck : MonoBehaviour
 
     public IEnumerator UpdateCheck()
     {
-        string b = string.Empty;
-
         WWWForm form = new WWWForm();
-        form.AddField("Version", 0x1);
+        form.AddField("Version", 1);
 
         print("startNotification");
         WWW download = new WWW(UpdateUrl, form);
@@ -116,21 +114,18 @@ public class IntenetCheck : MonoBehaviour
 
         Debug.Log(download.text);
 
-        b = download.text;
-
-        string[] s;
         // The reply is "version#text"; a reply without a number first or without a second field
         // shows nothing.
-        s = b.Split(char.Parse("#"));
-        s[0x0] = s[0x0].Trim();
+        string[] s = download.text.Split('#');
+        s[0] = s[0].Trim();
 
-        print(s[0x0]);
+        print(s[0]);
 
         int version;
-        if (int.TryParse(s[0x0], out version) && version > MyVersion && s.Length > 0x1)
+        if (int.TryParse(s[0], out version) && version > MyVersion && s.Length > 1)
         {
-            print(s[0x1]);
-            GameManager.p.ShowUpdateWindow(string.Empty, s[0x1]);
+            print(s[1]);
+            GameManager.p.ShowUpdateWindow(string.Empty, s[1]);
         }
     }
 

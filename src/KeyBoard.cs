@@ -42,12 +42,10 @@ public class KeyBoard : MonoBehaviour
 
         if (FocusObj)
         {
-            float b = t.transform.position.y;
-
             // Moves the focus marker to the height of the chosen text, keeping its x and z.
-            Vector3 r = FocusObj.position;
-            r.y = b;
-            FocusObj.position = r;
+            Vector3 pos = FocusObj.position;
+            pos.y = t.transform.position.y;
+            FocusObj.position = pos;
         }
 
         keyboard = TouchScreenKeyboard.Open(string.Empty);
@@ -64,11 +62,9 @@ public class KeyBoard : MonoBehaviour
 
         if (FocusObj)
         {
-            float b = t.transform.position.y;
-
-            Vector3 r = FocusObj.position;
-            r.y = b;
-            FocusObj.position = r;
+            Vector3 pos = FocusObj.position;
+            pos.y = t.transform.position.y;
+            FocusObj.position = pos;
         }
 
         keyboard = TouchScreenKeyboard.Open(string.Empty);

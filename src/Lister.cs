@@ -97,7 +97,7 @@ public virtual void TouchDown( Vector2 v )
 	DeltaPos = Camera.main.ScreenToWorldPoint(new Vector3(v.x, v.y, 10)).y - List.transform.position.y;
 	
 	OldTouchPos = v;
-	TouchPos =(Vector3) v;
+	TouchPos = v;
 }
 
 

@@ -14,8 +14,8 @@ public class LoadGame : MonoBehaviour
         // Short delay before loading scene 1 in the background.
         yield return new WaitForSeconds(0.1f);
 
-        async = Application.LoadLevelAsync(0x1);
-        async.priority = 0x4;
+        async = Application.LoadLevelAsync(1);
+        async.priority = 4;
 
         yield return async;
     }
@@ -27,10 +27,8 @@ public class LoadGame : MonoBehaviour
             return;
 
         // Progress 0 to 1 maps to x from 0 to 10; LoadingBar's x is set in world space.
-        float b = async.progress * 0xA;
-
-        Vector3 r = LoadingBar.position;
-        r.x = b;
-        LoadingBar.position = r;
+        Vector3 pos = LoadingBar.position;
+        pos.x = async.progress * 10;
+        LoadingBar.position = pos;
     }
 }

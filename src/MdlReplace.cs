@@ -23,34 +23,26 @@ public class MdlReplace : MonoBehaviour {
     /// </summary>
     public virtual void Replace ()
     {
-        Component[] children = null;
-        int i = 0;
-
-        GameObject[] targets = Targets;
-        int targetIndex = 0;
-        for( ; targetIndex < targets.Length; targetIndex++)
+        foreach (GameObject target in Targets)
         {
-            GameObject target = targets[targetIndex];
-            children = target.GetComponentsInChildren(typeof(Transform));
-            int childIndex = 0;
-            for( ; childIndex < children.Length; childIndex++)
+            Component[] children = target.GetComponentsInChildren(typeof(Transform));
+            foreach (Component child in children)
             {
-                Component child = (Component) children[childIndex];
-                for(i=0; i<Sources.Length; i++)
+                for (int i = 0; i < Sources.Length; i++)
                 {
                     // The null check matters because an earlier match in this pass may already
                     // have destroyed this child or one of its ancestors.
-                    if(child && child.gameObject.name == (Sources[i]).name)
+                    if(child && child.gameObject.name == Sources[i].name)
                     {
-                        GameObject obj = (GameObject)UnityEngine.Component.Instantiate(Sources[i], child.transform.position,child.transform.rotation);
+                        GameObject obj = (GameObject)Instantiate(Sources[i], child.transform.position,child.transform.rotation);
                         obj.transform.parent = child.transform.parent;
                         obj.transform.localScale = child.transform.localScale;
                         // The clone name is set back to the source name so it still matches on a
                         // later Replace run.
-                        obj.name = (Sources[i]).name;
+                        obj.name = Sources[i].name;
                         // DestroyImmediate is used because this runs from OnDrawGizmos in the
                         // editor, where deferred Destroy is not allowed.
-                        UnityEngine.Component.DestroyImmediate(child.gameObject);
+                        DestroyImmediate(child.gameObject);
                     }
                 }
             }

@@ -183,19 +183,16 @@ public class MissionManager : MonoBehaviour
 		string t;
 		// Every box is first reset to full opacity, because a box dimmed under an earlier
 		// challenge would otherwise stay dimmed.
-		var a = 1;
 		Color color0 = TextBoxes[0].renderer.material.color;
-		color0.a = a;
+		color0.a = 1;
 		TextBoxes[0].renderer.material.color = color0;
 		
-		var b = 1;
 		Color color1 = TextBoxes[1].renderer.material.color;
-		color1.a = b;
+		color1.a = 1;
 		TextBoxes[1].renderer.material.color = color1;
 
-		var c = 1;
 		Color color2 = TextBoxes[2].renderer.material.color;
-		color2.a = c;
+		color2.a = 1;
 		TextBoxes[2].renderer.material.color = color2;
 				
 		t = string.Empty;
@@ -222,9 +219,8 @@ public class MissionManager : MonoBehaviour
 			// OneText.
 			t = NothingText;
 			Texts[0] += t;
-			var a2 = 0.55f;
 			Color faded0 = TextBoxes[0].renderer.material.color;
-			faded0.a = a2;
+			faded0.a = 0.55f;
 			TextBoxes[0].renderer.material.color = faded0;
 		}
 		
@@ -248,9 +244,8 @@ public class MissionManager : MonoBehaviour
 		{
 			t = NothingText;
 			Texts[1] += t;
-			var b3 = 0.5f;
 			Color faded1 = TextBoxes[1].renderer.material.color;
-			faded1.a = b3;
+			faded1.a = 0.5f;
 			TextBoxes[1].renderer.material.color = faded1;
 		}
 		
@@ -275,9 +270,8 @@ public class MissionManager : MonoBehaviour
 		{
 			t = NothingText;
 			Texts[2] += t;
-			var c4 = 0.55f;
 			Color faded2 = TextBoxes[2].renderer.material.color;
-			faded2.a = c4;
+			faded2.a = 0.55f;
 			TextBoxes[2].renderer.material.color = faded2;
 		}
 		
@@ -287,14 +281,9 @@ public class MissionManager : MonoBehaviour
 	public virtual void Misiion1()
 	{
 
-		var p1=0;
-		var p2=0;
-		var p3=0;
-
-
-		p1=coinTotal;
-		p2=pickItem00Total;
-		p3=jumpTotal[0]+jumpTotal[1]+jumpTotal[2];
+		int p1=coinTotal;
+		int p2=pickItem00Total;
+		int p3=jumpTotal[0]+jumpTotal[1]+jumpTotal[2];
 
 			if(p1>=500 && p2>=2 && p3>=20)
 			{
@@ -309,13 +298,9 @@ public class MissionManager : MonoBehaviour
 	
 		public virtual void Misiion2()
 	{		
-		var p1=0;
-		var p2=0;
-		var p3=0;
-
-		p1=crowlTotal[0]+crowlTotal[1]+crowlTotal[2];
-		p2=coinSpentTotal;
-		p3=coinTotal;
+		int p1=crowlTotal[0]+crowlTotal[1]+crowlTotal[2];
+		int p2=coinSpentTotal;
+		int p3=coinTotal;
 
 		if(p1>=30 && p2>=1000 && p3>=100)
 		{
@@ -329,15 +314,11 @@ public class MissionManager : MonoBehaviour
 	
 	public virtual void Misiion3()
 	{		
-		var p1=0;
-		var p2=0;
-		var p3=0;
-
-		p1=useItem00Total;
+		int p1=useItem00Total;
 		// Distance is summed as floats and then truncated, so 999.9 counts as 999 and does not yet
 		// meet the 1000 target.
-		p2=(int)(tripTotal[0]+tripTotal[1]+tripTotal[2]);
-		p3=coinTotal;
+		int p2=(int)(tripTotal[0]+tripTotal[1]+tripTotal[2]);
+		int p3=coinTotal;
 		
 
 		if(p1>=2 && p2>=1000 && p3>=200)
@@ -353,13 +334,9 @@ public class MissionManager : MonoBehaviour
 	
 	public virtual void Misiion4()
 	{		
-		var p1=0;
-		var p2=0;
-		var p3=0;
-
-		p1=coinTotal;
-		p2=useItem01Total;
-		p3=(int)tripTotal[0];
+		int p1=coinTotal;
+		int p2=useItem01Total;
+		int p3=(int)tripTotal[0];
 		
 		if(p1>=200 && p2>=2 && p3>=700)
 		{
@@ -374,14 +351,9 @@ public class MissionManager : MonoBehaviour
 	
 	public virtual void Misiion5()
 	{		
-		var p1=0;
-		var p2=0;
-		var p3=0;
-
-
-		p1=coinTotal;
-		p2=pickItem00Total;
-		p3=jumpTotal[0]+jumpTotal[1]+jumpTotal[2];
+		int p1=coinTotal;
+		int p2=pickItem00Total;
+		int p3=jumpTotal[0]+jumpTotal[1]+jumpTotal[2];
 		
 		
 			if(p1>=555 && p2>=2 && p3>=40)
@@ -397,13 +369,9 @@ public class MissionManager : MonoBehaviour
 
 	public virtual void Misiion6()
 	{		
-		var p1=0;
-		var p2=0;
-		var p3=0;
-
-		p1=coinTotal;
-		p2=useItem01Total;
-		p3=(int)tripTotal[2];
+		int p1=coinTotal;
+		int p2=useItem01Total;
+		int p3=(int)tripTotal[2];
 		
 		if(p1>=200 && p2>=4 && p3>=1200)
 		{
@@ -418,13 +386,9 @@ public class MissionManager : MonoBehaviour
 	
 	public virtual void Misiion7()
 	{		
-		var p1=0;
-		var p2=0;
-		var p3=0;
-
-		p1=useItem00Total;
-		p2=jumpTotal[1];
-		p3=coinTotal;
+		int p1=useItem00Total;
+		int p2=jumpTotal[1];
+		int p3=coinTotal;
 
 		
 		if(p1>=4 && p2>=13 && p3>=333)
@@ -439,14 +403,9 @@ public class MissionManager : MonoBehaviour
 	
 		public virtual void Misiion8()
 	{		
-		var p1=0;
-		var p2=0;
-		var p3=0;
-
-
-		p1=crowlTotal[0]+crowlTotal[1]+crowlTotal[2];
-		p2=coinSpentTotal;
-		p3=coinTotal;
+		int p1=crowlTotal[0]+crowlTotal[1]+crowlTotal[2];
+		int p2=coinSpentTotal;
+		int p3=coinTotal;
 
 		if(p1>=55 && p2>=2000 && p3>=100)
 		{
@@ -461,13 +420,9 @@ public class MissionManager : MonoBehaviour
 	
 	public virtual void Misiion9()
 	{		
-		var p1=0;
-		var p2=0;
-		var p3=0;
-
-		p1=crowlTotal[1];
-		p2=jumpTotal[1];
-		p3=(int)tripTotal[1];
+		int p1=crowlTotal[1];
+		int p2=jumpTotal[1];
+		int p3=(int)tripTotal[1];
 
 		if(p1>=15 && p2>=15 && p3>=1500)
 		{

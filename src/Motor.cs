@@ -246,9 +246,8 @@ public class Motor : MonoBehaviour{
 		// by the same amount.
 		if(ctrlMode != CtrlMode.normal)return;
 		ctrl.height = .5f;
-		float ind = .4f;
 		Vector3 meshPos = mesh.transform.localPosition;
-		meshPos.y = ind;
+		meshPos.y = .4f;
 		mesh.transform.localPosition = meshPos;
 		
 		// The crouch lasts 0.8 seconds of frame time, then MoveMeNormal restores the full height.

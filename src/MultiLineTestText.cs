@@ -33,10 +33,6 @@ public class MultiLineTestText : MonoBehaviour
         if (done)
             return;
 
-        for (int i = 0x4C; i > 0x5; i--)
-        {
-        }
-
         done = true;
     }
 }

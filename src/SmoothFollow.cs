@@ -68,11 +68,10 @@ public class SmoothFollow : MonoBehaviour
 	{
 		float angle = target.eulerAngles.y;
 		// tempH and tempfloat are the inspector-tuned height and pitch used only by this variant.
-		float h = tempH;
 		float currentAngle = MyTrans.eulerAngles.y;
 		float currentHeight = MyTrans.position.y;
 		currentAngle = Mathf.LerpAngle(currentAngle, angle, rotationDamping * Time.deltaTime);
-		currentHeight = Mathf.Lerp(currentHeight, h, heightDamping * Time.deltaTime);
+		currentHeight = Mathf.Lerp(currentHeight, tempH, heightDamping * Time.deltaTime);
 		Quaternion currentRotation = Quaternion.Euler(0, currentAngle, 0);
 		MyTrans.position = target.position;
 		MyTrans.position = MyTrans.position - currentRotation * Vector3.forward * distance;

@@ -22,7 +22,7 @@ public class SoundManager : MonoBehaviour
 	{
 		// One-second delay before the greeting so it is heard after the scene loads.
 		yield return new WaitForSeconds(1);
-		if (StaticsVars.autoGameStart != true)
+		if (!StaticsVars.autoGameStart)
 		{
 			PlaySalam();
 		}
@@ -30,7 +30,7 @@ public class SoundManager : MonoBehaviour
 
 	public virtual void PlaySalam()
 	{
-		if (GameManager.p.Sound != true)
+		if (!GameManager.p.Sound)
 		{
 			return;
 		}
@@ -42,7 +42,7 @@ public class SoundManager : MonoBehaviour
 
 	public virtual void PlayStartPlaying()
 	{
-		if (GameManager.p.Sound != true)
+		if (!GameManager.p.Sound)
 		{
 			return;
 		}
@@ -52,7 +52,7 @@ public class SoundManager : MonoBehaviour
 
 	public virtual void PlayAkh()
 	{
-		if (GameManager.p.Sound != true)
+		if (!GameManager.p.Sound)
 		{
 			return;
 		}
@@ -62,7 +62,7 @@ public class SoundManager : MonoBehaviour
 
 	public virtual void PlayYoohoo()
 	{
-		if (GameManager.p.Sound != true)
+		if (!GameManager.p.Sound)
 		{
 			return;
 		}
@@ -72,7 +72,7 @@ public class SoundManager : MonoBehaviour
 
 	public virtual void PlayFly()
 	{
-		if (GameManager.p.Sound != true)
+		if (!GameManager.p.Sound)
 		{
 			return;
 		}
@@ -82,7 +82,7 @@ public class SoundManager : MonoBehaviour
 
 	public virtual void PlayKaleske()
 	{
-		if (GameManager.p.Sound != true)
+		if (!GameManager.p.Sound)
 		{
 			return;
 		}
@@ -92,7 +92,7 @@ public class SoundManager : MonoBehaviour
 
 	public virtual void PlayDie()
 	{
-		if (GameManager.p.Sound != true)
+		if (!GameManager.p.Sound)
 		{
 			return;
 		}
@@ -102,7 +102,7 @@ public class SoundManager : MonoBehaviour
 
 	public virtual void PlayPick()
 	{
-		if (GameManager.p.Sound != true)
+		if (!GameManager.p.Sound)
 		{
 			return;
 		}
@@ -114,7 +114,7 @@ public class SoundManager : MonoBehaviour
 	{
 		// The index is picked even with sound off so the caller still gets a value to use.
 		int n = UnityEngine.Random.Range(0, BeforeExit.Length);
-		if (GameManager.p.Sound == true)
+		if (GameManager.p.Sound)
 		{
 			audio.PlayOneShot(BeforeExit[n]);
 		}
@@ -124,18 +124,13 @@ public class SoundManager : MonoBehaviour
 	public virtual float PlayExit()
 	{
 		int n = UnityEngine.Random.Range(0, Exit.Length);
-		float length;
-		if (GameManager.p.Sound == true)
+		if (GameManager.p.Sound)
 		{
 			audio.PlayOneShot(Exit[n]);
 			// Returns the clip length so the caller can wait for it; 0 when muted.
-			length = Exit[n].length;
+			return Exit[n].length;
 		}
-		else
-		{
-			length = default(float);
-		}
-		return length;
+		return 0;
 	}
 
 	[NonSerialized]

@@ -39,7 +39,7 @@ public class StaticsVars : MonoBehaviour {
 	
 	public static void LoadCoins ()
 	{
-		StaticsVars.MyCoins = (int)(PlayerPrefs.GetInt("MyCoins", 0));
+		StaticsVars.MyCoins = PlayerPrefs.GetInt("MyCoins", 0);
 	}
 
 	public static void SaveCoins ()
@@ -54,7 +54,7 @@ public class StaticsVars : MonoBehaviour {
 	
 	public static int LoadHighScore ()
 	{
-		return (int)(PlayerPrefs.GetInt("HighScore", 0));
+		return PlayerPrefs.GetInt("HighScore", 0);
 	}
 	
 	public static void SaveHighCoin (int hc)
@@ -64,7 +64,7 @@ public class StaticsVars : MonoBehaviour {
 	
 	public static int LoadHighCoin ()
 	{
-		return (int)(PlayerPrefs.GetInt("HighCoin", 0));
+		return PlayerPrefs.GetInt("HighCoin", 0);
 	}
 	
 	public static void SaveHighTime (int ht)
@@ -74,7 +74,7 @@ public class StaticsVars : MonoBehaviour {
 	
 	public static int LoadHighTime ()
 	{
-		return (int)(PlayerPrefs.GetInt("HighTime", 0));
+		return PlayerPrefs.GetInt("HighTime", 0);
 	}
 	
     public static Item LoadItems (int i)
@@ -83,8 +83,8 @@ public class StaticsVars : MonoBehaviour {
 
         // Key is "Item0" + index + field, for example index 2 becomes "Item02count". A missing key
         // loads a count of 0, not the constructor's 1.
-        item.count = (int)(PlayerPrefs.GetInt("Item0" + i.ToString() + "count", 0));
-        item.Level = (int)(PlayerPrefs.GetInt("Item0" + i.ToString() + "Level", 0));
+        item.count = PlayerPrefs.GetInt("Item0" + i.ToString() + "count", 0);
+        item.Level = PlayerPrefs.GetInt("Item0" + i.ToString() + "Level", 0);
 
         return item;
         
@@ -107,7 +107,7 @@ public class StaticsVars : MonoBehaviour {
 
 	public static int LoadChallenges(int i)
 	{
-		return ((int)PlayerPrefs.GetInt("Challenges" + i.ToString(), 0));
+		return PlayerPrefs.GetInt("Challenges" + i.ToString(), 0);
 	}
 
 	public static void SaveMissions(int i, int param)
@@ -120,11 +120,11 @@ public class StaticsVars : MonoBehaviour {
 		// Mission 0 defaults to 1 and all others to 0 when nothing is stored.
 		if (i == 0)
 		{
-			return ((int)PlayerPrefs.GetInt("Mission" + i.ToString(), 1));
+			return PlayerPrefs.GetInt("Mission" + i.ToString(), 1);
 		}
 		else
 		{
-			return ((int)PlayerPrefs.GetInt("Mission" + i.ToString(), 0));
+			return PlayerPrefs.GetInt("Mission" + i.ToString(), 0);
 		}
 	}
 	
@@ -138,7 +138,7 @@ public class StaticsVars : MonoBehaviour {
 	/// </summary>
 	public static int SaveProperty(string name)
 	{
-		return ((int)PlayerPrefs.GetInt(name, 0));
+		return PlayerPrefs.GetInt(name, 0);
 	}
 	
 	/// <summary>
@@ -151,12 +151,12 @@ public class StaticsVars : MonoBehaviour {
 	
 	public static int LoadEarns(int i)
 	{
-		return ((int)PlayerPrefs.GetInt("Earn" + i, 0));
+		return PlayerPrefs.GetInt("Earn" + i, 0);
 	}
 
     public static string LoadUserName ()
     {
-			return (PlayerPrefs.GetString("UserName", string.Empty));
+			return PlayerPrefs.GetString("UserName", string.Empty);
     }
 
     public static void SaveUserName(string n)
@@ -166,7 +166,7 @@ public class StaticsVars : MonoBehaviour {
 
     public static string LoadPhoneNumber()
     {
-            return (PlayerPrefs.GetString("PhoneNumber", string.Empty));
+            return PlayerPrefs.GetString("PhoneNumber", string.Empty);
     }
 
     public static void SavePhoneNumber(string p)

@@ -30,7 +30,7 @@ public class TestText : MonoBehaviour
 	public virtual void Start ()
 	{
 		mText = (TextMesh)GetComponent(typeof(TextMesh));
-		mText.text = UnityPersianPatcher.PersianCharacterPatcher.Patch(ReplaceAll(Text));
+		mText.text = PersianCharacterPatcher.Patch(ReplaceAll(Text));
 	}
 	
 	/// <summary>
@@ -44,16 +44,13 @@ public class TestText : MonoBehaviour
 			return;
 		}
 		Text = t;
-		mText.text = UnityPersianPatcher.PersianCharacterPatcher.Patch(ReplaceAll(Text));
+		mText.text = PersianCharacterPatcher.Patch(ReplaceAll(Text));
 	}
 	
 	public virtual string ReplaceAll (string t)
 	{
-		Replacements[] replacements = Replace;
-		int replacementIndex = 0;
-		for( ; replacementIndex < replacements.Length; replacementIndex++)
+		foreach (Replacements R in Replace)
 		{
-			Replacements R = replacements[replacementIndex];
 			// Swaps run in array order, so a later pair can rewrite an earlier pair's output.
 			t = t.Replace(char.Parse(R.f), char.Parse(R.e));
 		}

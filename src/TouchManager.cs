@@ -16,7 +16,7 @@ public class TouchManager : MonoBehaviour {
     public Camera[] ExtraCameras;
 
     private RaycastHit hit;
-    private object ray;
+    private Ray ray;
     private Vector2 TouchPosition;
     private Vector2 OldTouchPosition;
     private bool Clicked;
@@ -87,7 +87,7 @@ public class TouchManager : MonoBehaviour {
                 tState = TouchState.tNone;
             }
             ray = Cam.ScreenPointToRay(Pos);
-            if(UnityEngine.Physics.Raycast((Ray)ray, out hit, 100))
+            if(Physics.Raycast(ray, out hit, 100))
             {
                 if (hit.transform)
                 {
@@ -129,14 +129,13 @@ public class TouchManager : MonoBehaviour {
 
     public virtual void ProcessTouch ()
     {
-        TouchState state = tState;
-            if(state == TouchState.tNone) {
+            if(tState == TouchState.tNone) {
             None();
-            } else if(state == TouchState.tDown) {
+            } else if(tState == TouchState.tDown) {
             TouchDown();
-            } else if(state == TouchState.tDrag) {
+            } else if(tState == TouchState.tDrag) {
             TouchDrag();
-            } else if(state == TouchState.tUp) {
+            } else if(tState == TouchState.tUp) {
             TouchUp();
         }
     }

@@ -23,7 +23,7 @@ public class TriggerTurn : MonoBehaviour {
 		{
 			// Only the sign is kept, so the direction is ±1 on X and a zero reading keeps the last
 			// one.
-			mouseX = new Vector3(UnityEngine.Mathf.Sign(Input.GetAxis("Mouse X")), 0, 0);
+			mouseX = new Vector3(Mathf.Sign(Input.GetAxis("Mouse X")), 0, 0);
 
 		}
 
@@ -31,7 +31,7 @@ public class TriggerTurn : MonoBehaviour {
 
 	public virtual void OnTriggerStay (Collider other)
 	{
-		if (!(other.tag == "Player"))
+		if (other.tag != "Player")
 		{
 			return;
 		}
@@ -45,10 +45,9 @@ public class TriggerTurn : MonoBehaviour {
                     && (other.transform.rotation * mouseX) == transform.forward)
         {
 
-            var turnY = transform.eulerAngles.y;
             Vector3 angle = other.transform.eulerAngles;
             // Only the yaw is copied; pitch and roll are kept.
-            angle.y = turnY;
+            angle.y = transform.eulerAngles.y;
 
             other.transform.eulerAngles = angle;
         }
@@ -57,7 +56,7 @@ public class TriggerTurn : MonoBehaviour {
 	
 	public virtual void OnTriggerExit (Collider other)
 	{
-		if (!(other.tag == "Player"))
+		if (other.tag != "Player")
 		{
 			return;
 		}

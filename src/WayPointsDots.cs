@@ -1,9 +1,9 @@
-using System;
+using UnityEngine;
 
 [System.Serializable]
-public class WayPointsDots : UnityEngine.MonoBehaviour
+public class WayPointsDots : MonoBehaviour
 {
-	public UnityEngine.Transform[] waypoints;
+	public Transform[] waypoints;
 	
 	public WayPointsDots ()
 	{
@@ -17,18 +17,18 @@ public class WayPointsDots : UnityEngine.MonoBehaviour
 	public virtual void OnDrawGizmos ()
 	{
 		
-		UnityEngine.Gizmos.color = UnityEngine.Color.green;
+		Gizmos.color = Color.green;
 		// Index 0 from GetComponentsInChildren is this object's own transform, so the loop starts
 		// at 1.
-		waypoints = gameObject.GetComponentsInChildren<UnityEngine.Transform>();
-		UnityEngine.Transform lastDot = null;
+		waypoints = gameObject.GetComponentsInChildren<Transform>();
+		Transform lastDot = null;
 		for (int dotIndex = 1; dotIndex < waypoints.Length; dotIndex++)
 		{
-			UnityEngine.Gizmos.DrawSphere(waypoints[dotIndex].position, 0.3f);
+			Gizmos.DrawSphere(waypoints[dotIndex].position, 0.3f);
 			// The first dot has nothing before it, so no line is drawn to it.
 			if (lastDot)
 			{
-				UnityEngine.Gizmos.DrawLine(lastDot.position, waypoints[dotIndex].position);
+				Gizmos.DrawLine(lastDot.position, waypoints[dotIndex].position);
 			}
 			lastDot = waypoints[dotIndex];
 		}
