@@ -116,10 +116,10 @@ public class GameManager : MonoBehaviour
 			NearTime = 50;
 	}
 	
-	public virtual void AddCoin(float p)
+	public virtual void AddCoin(float pitch)
 	{
 		Coins++;
-		audio.pitch = p;
+		audio.pitch = pitch;
 		
 		if(Sound)
 			audio.PlayOneShot(CoinSounds[0],0.2f);

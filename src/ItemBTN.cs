@@ -81,15 +81,13 @@ public class ItemBTN : MonoBehaviour
 		
 	}
 	
-	 public virtual int i()
+	 public virtual int ItemIndex()
 		{
-			var q = myItem.name;
-			
-			if(Equals(q, ShopManager.p.MyItems[0].name))
+			if(Equals(myItem.name, ShopManager.p.MyItems[0].name))
 				return 0;
-				else if (Equals(q, ShopManager.p.MyItems[1].name))
+				else if (Equals(myItem.name, ShopManager.p.MyItems[1].name))
 				return 1;
-				else if(Equals(q, ShopManager.p.MyItems[2].name))
+				else if(Equals(myItem.name, ShopManager.p.MyItems[2].name))
 				return 2;
 			
 			return 0;

@@ -32,9 +32,9 @@ public class RoadManager : MonoBehaviour{
 	
 	}
 	
-	public void MoveCT(Vector3 p,Quaternion r){
-		CreateTransform.position = p;
-		CreateTransform.rotation = r;
+	public void MoveCT(Vector3 position,Quaternion rotation){
+		CreateTransform.position = position;
+		CreateTransform.rotation = rotation;
 	}
 	
 	public void CreatePattern(){

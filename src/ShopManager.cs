@@ -72,25 +72,19 @@ public class ShopManager : MonoBehaviour
         // f1 and e1 must each be exactly one character, or char.Parse throws and Start stops
         // before the scores are shown.
         AllAwards = AllAwards.Replace(char.Parse(f1), char.Parse(e1));
-        AllAwards = AllAwards.Replace(char.Parse("\n"), char.Parse(" "));
+        AllAwards = AllAwards.Replace('\n', ' ');
 
-        string[] s;
-        s = AllAwards.Split(char.Parse("#"));
-
-        string b = string.Empty;
-
+        string[] s = AllAwards.Split('#');
 
         // Needs at least three '#'-separated fields; fewer makes s[1] or s[2] throw. The default
         // "0#0#0" gives "0"+Texts[0], "0"+Texts[1], "0"+Texts[2] on three lines.
-        b = s[0] + Texts[0] + "\n" + s[1] + Texts[1] + "\n" + s[2] + Texts[2];
-
-        ScoreTextMesh.text = b;
+        ScoreTextMesh.text = s[0] + Texts[0] + "\n" + s[1] + Texts[1] + "\n" + s[2] + Texts[2];
         AwardsTextMesh.text = string.Empty;
 
         // Fields from index 3 on are award lines, one per line; with exactly three fields the
         // awards text stays empty.
         for (var i = 3; i < s.Length; i++)
-            AwardsTextMesh.text += (PersianCharacterPatcher.Patch(s[i])) + "\n";
+            AwardsTextMesh.text += PersianCharacterPatcher.Patch(s[i]) + "\n";
 
         LastUpdateTextMesh.text = PlayerPrefs.GetString("LastUpdate", string.Empty);
     }
@@ -101,8 +95,7 @@ public class ShopManager : MonoBehaviour
         // Skipped during a run so coins and score texts do not change mid-game.
         if (GameManager.p.GMode == GameMode.playing) return;
 
-        int c = 0;
-        c = AndSide.GetCashes();
+        int c = AndSide.GetCashes();
         if (c > 0)
         {
             // Each cash unit reported by the Android side is worth 500 coins, e.g. 3 units earn
@@ -110,8 +103,7 @@ public class ShopManager : MonoBehaviour
             StaticsVars.Earn(c * 500);
         }
 
-        string scoreText = string.Empty;
-        scoreText = AndSide.GetScoresText();
+        string scoreText = AndSide.GetScoresText();
         if (scoreText != string.Empty)
         {
             print("texxxx=" + scoreText);
@@ -119,25 +111,21 @@ public class ShopManager : MonoBehaviour
             string AllAwards = scoreText;
 
             AllAwards = AllAwards.Replace(char.Parse(f1), char.Parse(e1));
-            AllAwards = AllAwards.Replace(char.Parse("\n"), char.Parse(" "));
+            AllAwards = AllAwards.Replace('\n', ' ');
 
-            string[] s;
+            string[] s = AllAwards.Split('#');
 
-			s = AllAwards.Split(char.Parse("#"));
-
-            string b = string.Empty;
-
-            b = s[0] + Texts[0] + "\n" + s[1] + Texts[1] + "\n" + s[2] + Texts[2];
+            string scoreLines = s[0] + Texts[0] + "\n" + s[1] + Texts[1] + "\n" + s[2] + Texts[2];
 
             // The raw text is stored, not the replaced one, so Start applies the same replacements
             // again when it reads it back.
             PlayerPrefs.SetString("AwardsText", scoreText);
 
-            ScoreTextMesh.text = b;
+            ScoreTextMesh.text = scoreLines;
             AwardsTextMesh.text = string.Empty;
 
             for (int i = 3; i < s.Length; i++)
-                AwardsTextMesh.text += (PersianCharacterPatcher.Patch(s[i])) + "\n";
+                AwardsTextMesh.text += PersianCharacterPatcher.Patch(s[i]) + "\n";
 
             // Texts needs at least four entries here, while Start only patches the first three.
             LastUpdateTextMesh.text = PersianCharacterPatcher.Patch(Texts[3]) + "\n" + DateTime.Now.ToString("HH:mm");
@@ -149,21 +137,15 @@ public class ShopManager : MonoBehaviour
             string AllAwards = PlayerPrefs.GetString("AwardsText", " # # ");
 
             AllAwards = AllAwards.Replace(char.Parse(f1), char.Parse(e1));
-            AllAwards = AllAwards.Replace(char.Parse("\n"), char.Parse(" "));
+            AllAwards = AllAwards.Replace('\n', ' ');
 
-            string[] s;
+            string[] s = AllAwards.Split('#');
 
-            s = AllAwards.Split(char.Parse("#"));
-
-            string b = string.Empty;
-
-            b = s[0] + Texts[0] + "\n" + s[1] + Texts[1] + "\n" + s[2] + Texts[2];
-
-            ScoreTextMesh.text = b;
+            ScoreTextMesh.text = s[0] + Texts[0] + "\n" + s[1] + Texts[1] + "\n" + s[2] + Texts[2];
             AwardsTextMesh.text = string.Empty;
 
             for (int i = 3; i < s.Length; i++)
-                AwardsTextMesh.text += (PersianCharacterPatcher.Patch(s[i])) + "\n";
+                AwardsTextMesh.text += PersianCharacterPatcher.Patch(s[i]) + "\n";
         }
     }
 
@@ -172,13 +154,12 @@ public class ShopManager : MonoBehaviour
     /// </summary>
     public void LoadItems()
     {
-        Item r = null;
         StaticsVars.LoadCoins();
         for (int i = 0; i < MyItems.Length; i++)
         {
-            r = StaticsVars.LoadItems(i);
-            MyItems[i].count = r.count;
-            MyItems[i].Level = r.Level;
+            Item saved = StaticsVars.LoadItems(i);
+            MyItems[i].count = saved.count;
+            MyItems[i].Level = saved.Level;
         }
     }
 
@@ -541,8 +522,7 @@ public class ShopManager : MonoBehaviour
     private void BuyCharacter(int i)
     {
         // A temporary Item carries only the price so the shared coin check can be reused.
-        Item I = null;
-        I = new Item();
+        Item I = new Item();
 
         I.price = Characters[i].price;
 
@@ -585,9 +565,9 @@ public class ShopManager : MonoBehaviour
         MyItems[0].count--;
         StaticsVars.SaveItems(MyItems[0], 0);
 
-        // Needs an object tagged "Player" in the scene, or p is null and SendMessage throws.
-        GameObject p = GameObject.FindWithTag("Player");
-        p.SendMessage("SetCtrlMode", CtrlMode.fly);
+        // Needs an object tagged "Player" in the scene, or player is null and SendMessage throws.
+        GameObject player = GameObject.FindWithTag("Player");
+        player.SendMessage("SetCtrlMode", CtrlMode.fly);
     }
 
     private void UseItem01()
@@ -638,7 +618,7 @@ public class ShopManager : MonoBehaviour
 
     public void RegisterThis()
     {
-        ShowWaitingWindow2(PersianCharacterPatcher.Patch(RegisterText));
+        ShowWaitingWindowScore(PersianCharacterPatcher.Patch(RegisterText));
 
         int v = IntenetCheck.p.MyVersion;
 
@@ -669,7 +649,7 @@ public class ShopManager : MonoBehaviour
         WaitingWindow.animation.Play();
     }
 
-    public void ShowWaitingWindow2(string s)
+    public void ShowWaitingWindowScore(string s)
     {
         ((TextMesh)WaitingWindowScore.transform.Find("Text").GetComponent(typeof(TextMesh))).text = s;
         WaitingWindowScore.animation.Play();
