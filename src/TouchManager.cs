@@ -79,13 +79,14 @@ public class TouchManager : MonoBehaviour {
     /// </summary>
     public virtual void CheckTouch (Vector3 Pos, bool Clicked, Camera Cam)
     {
+        // tUp lasts exactly one frame; the next one starts from tNone, so a new press starts
+        // afresh whether or not it hits anything.
+        if(tState == TouchState.tUp)
+        {
+            tState = TouchState.tNone;
+        }
         if(Clicked)
         {
-            // A press in the tUp frame starts afresh, whether or not it hits anything.
-            if(tState == TouchState.tUp)
-            {
-                tState = TouchState.tNone;
-            }
             ray = Cam.ScreenPointToRay(Pos);
             if(Physics.Raycast(ray, out hit, 100))
             {
@@ -114,12 +115,6 @@ public class TouchManager : MonoBehaviour {
         }
         else
         {
-            // The tUp check comes first so tUp lasts exactly one released frame before it becomes
-            // tNone.
-            if(tState == TouchState.tUp)
-            {
-                tState = TouchState.tNone;
-            }
             if(tState == TouchState.tDown || tState == TouchState.tDrag)
             {
                 tState = TouchState.tUp;
